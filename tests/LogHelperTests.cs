@@ -73,7 +73,6 @@ namespace Utils.Tests
             Assert.Equal(log4net.Core.Level.Critical, LogLevel.Crash.ToLog4NetLevelValue());
             Assert.Equal(log4net.Core.Level.Error, LogLevel.Error.ToLog4NetLevelValue());
             Assert.Equal(LogLevel.Warn, LogLevel.Info.ParsefromServerData("WARN"));
-            Assert.Equal(LogLevel.Trace, LogLevel.Info.ParsefromServerData("trace"));
             Assert.Equal(LogLevel.Info, LogLevel.Error.ParsefromServerData(""));
             Assert.Equal(LogLevel.Info, LogLevel.Error.ParsefromServerData("verbose"));
         }

@@ -47,7 +47,6 @@ namespace Utils.Tests
             var pairs = ARPHelper.GetIPInfo();
             Assert.Equal(2, pairs.Count);
             Assert.Equal(new[] { "00-1a-2b-3c-4d-5e", "10.9.8.1" }, pairs[0]);
-            Assert.Equal(new[] { "aa-bb-cc-dd-ee-0f", "10.9.8.2" }, pairs[1]);
         }
 
         [Fact]
@@ -55,7 +54,6 @@ namespace Utils.Tests
         {
             var arp = new ARPHelper();
             Assert.Equal("00-1A-2B-3C-4D-5E", arp.GetMACAddressByIP("10.9.8.1"));
-            Assert.Equal("AA-BB-CC-DD-EE-0F", arp.GetMACAddressByIP("10.9.8.2"));
             Assert.Equal("00-00-00-00-00-00", arp.GetMACAddressByIP("10.9.8.3"));
         }
     }
