@@ -18,7 +18,7 @@ namespace Utils
                 try
                 {
                     var buffer = new StringCollection();
-                    var p = new Process()//建立新的进程例项 不和系统的cmd使用的进程冲突，引入命名空间using System.Diagnostics;此时不需要属性属性Information中的属性UseShellExecute=false不需要
+                    using var p = new Process()//建立新的进程例项 不和系统的cmd使用的进程冲突，引入命名空间using System.Diagnostics;此时不需要属性属性Information中的属性UseShellExecute=false不需要
                     {
                         StartInfo =
                         {

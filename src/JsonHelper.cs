@@ -2,6 +2,7 @@ using NorviLio.a;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 namespace Utils
 {
@@ -282,6 +283,10 @@ namespace Utils
                     }
 
                     dto.body = body.ToString(Formatting.None);
+                }
+                else
+                {
+                    dto.body = Regex.Replace(dto.body, "(^|&)(username|password)=[^&]*", "$1$2=XXXXXXXXXX");
                 }
             }
             return dto.ToJSON();

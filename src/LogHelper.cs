@@ -188,7 +188,7 @@ namespace Utils
             {
                 while ((line = stream.ReadLine()) != null)
                 {
-                    strContent += line;
+                    strContent += line + Environment.NewLine;
                 }
             }
 

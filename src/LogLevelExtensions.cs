@@ -45,6 +45,10 @@ namespace Utils
                 {
                     logLevel = LogLevel.Error;
                 }
+                else if (string.Equals(data, LogLevel.Crash.ToDescriptionString(), StringComparison.OrdinalIgnoreCase))
+                {
+                    logLevel = LogLevel.Crash;
+                }
             }
 
             return logLevel;

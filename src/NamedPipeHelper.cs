@@ -80,6 +80,8 @@ namespace Utils
             catch (Exception ex)
             {
                 LogHelper.WriteLog(LogLevel.Info, LogAppService.serviceException("NamedPipeHelper CallBackReceiveData Failed"), ex);
+                LetsNamedPipeServerStream.Dispose();
+                ReceiveAsync();
                 CallBackMsg(0, ex.ToString());
             }
         }

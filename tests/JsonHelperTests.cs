@@ -33,8 +33,8 @@ namespace Utils.Tests
             Assert.Equal("XXXXXXXXXX", (string)body["password"]);
             Assert.Equal("7", (string)body["code"]);
 
-            var form = JsonHelper.MakeCallAPIParam("POST", "auth", "/login", "username=bob&password=secret");
-            Assert.Equal("username=bob&password=secret", (string)JObject.Parse(JsonHelper.MarkSensitiveRequest(form))["body"]);
+            var form = JsonHelper.MakeCallAPIParam("POST", "auth", "/login", "username=bob&password=secret&code=7");
+            Assert.Equal("username=XXXXXXXXXX&password=XXXXXXXXXX&code=7", (string)JObject.Parse(JsonHelper.MarkSensitiveRequest(form))["body"]);
         }
 
         [Fact]
