@@ -43,14 +43,15 @@ namespace Utils
         public const string REGISTRY_PATH_SHELL_FOLDER = @"Software\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders";
 
         /// <summary>
-        /// The same value name "DisplayName" is also used at 353, but under a different key.
+        /// The same value name "DisplayName" is also used by REGISTRY_KEY_LETS_DISPLAY_NAME, but
+        /// under a different key.
         /// </summary>
         public const string REGISTRY_KEY_SMART_BYTE_DESC = "DisplayName";
         public const string REGISTRY_KEY_TAP_COMPONENT_ID = "ComponentId";
         public const string REGISTRY_KEY_ENABLE_DHCP = "EnableDHCP";
         /// <summary>
         /// A key holding a "URL Protocol" value is registered as a URL scheme handler. The scheme
-        /// name is at 329.
+        /// name is CONSTANT_VALUE_URL_SCHEME_NAME.
         /// </summary>
         public const string REGISTRY_KEY_LETS_URL_SCHEME = "URL Protocol";
         public const string REGISTRY_KEY_LETS_DISPLAY_NAME = "DisplayName";
