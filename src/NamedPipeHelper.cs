@@ -21,7 +21,7 @@ namespace Utils
                 try
                 {
                     using (var LetsNamedPipeClientStream = new NamedPipeClientStream(".", //本机PC
-                        "NORVILIO_PIPE_PORT", //管道名称
+                        ConstantData.CONSTANT_VALUE_PIPE_NAME, //管道名称
                         PipeDirection.InOut, PipeOptions.None))
                     {
                         LetsNamedPipeClientStream.Connect(10000);//10000 ms超时
@@ -50,7 +50,7 @@ namespace Utils
             {
                 try
                 {
-                    LetsNamedPipeServerStream = new NamedPipeServerStream("NORVILIO_PIPE_PORT", PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
+                    LetsNamedPipeServerStream = new NamedPipeServerStream(ConstantData.CONSTANT_VALUE_PIPE_NAME, PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.Asynchronous);
 
                     //启用异步操作，为服务器启用异步连接操作 同一时刻只能处理一个NamedPipeClient客户端
                     LetsNamedPipeServerStream.BeginWaitForConnection(CallBackReceiveData, LetsNamedPipeServerStream);
