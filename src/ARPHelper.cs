@@ -36,14 +36,14 @@ namespace Utils
             var strReturn = new System.Text.StringBuilder();  // 为了处理字符串方便，我用了.net util中提供的StringBuilder类
             try
             {
-                int pwrvalue = LibArp.inet_addr(IP);
+                int destIP = LibArp.inet_addr(IP);
                 Int64 MacAddr = 0;
                 // PhyAddrLen is in/out: it passes the 6-byte size of a MAC, and SendARP writes
                 // those bytes into the low end of the 8-byte MacAddr.
                 Int32 PhyAddrLen = 6;
                 // The return code is not checked. If the lookup fails, MacAddr stays 0 and the
                 // result reads "00-00-00-00-00-00".
-                LibArp.SendARP(pwrvalue, 0, ref MacAddr, ref PhyAddrLen);
+                LibArp.SendARP(destIP, 0, ref MacAddr, ref PhyAddrLen);
                 // The MAC bytes sit little-endian in the Int64, and the hex is padded to 12
                 // digits. For example, 00-1A-2B-3C-4D-5E is stored as 0x5E4D3C2B1A00 and becomes
                 // "5e4d3c2b1a00".

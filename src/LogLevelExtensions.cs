@@ -20,7 +20,7 @@ namespace Utils
             return Level.Error;
         }
 
-        public static LogLevel ParsefromServerData(this LogLevel a, string data)
+        public static LogLevel ParsefromServerData(this LogLevel val, string data)
         {
             LogLevel logLevel = LogLevel.Info;
             if (!string.IsNullOrEmpty(data))
