@@ -19,7 +19,7 @@ namespace Utils
             }
             catch(System.Exception e)
             {
-                LogHelper.WriteLog(LogLevel.Info, NorviLio.a.LogAppService.serviceException("FromJSON error"), e);
+                LogHelper.WriteLog(LogLevel.Info, LogAppService.serviceException("FromJSON error"), e);
                 return default(T);
             }
         }
