@@ -2,7 +2,6 @@ using NorviLio.a;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using Utils;
 
 namespace Utils
 {
